@@ -1,0 +1,9 @@
+using UnityEngine.SceneManagement;
+
+public class GameOverBehaviour : UnityEngine.MonoBehaviour
+{
+    public void OnBackToTitle()
+    {
+        SceneManager.LoadScene("Title", LoadSceneMode.Single);
+    }
+}
