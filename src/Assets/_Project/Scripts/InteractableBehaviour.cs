@@ -46,6 +46,7 @@ public class InteractableBehaviour : MonoBehaviour, IDropHandler
         if (transformation != null)
         {
             var t = Instantiate(transformation);
+            t.transform.SetParent(this.transform.parent);
 
             var behaviour = t.GetComponent<InteractableBehaviour>();
             behaviour.IsSolved = this.IsSolved;
