@@ -86,6 +86,15 @@ public class GameTests
     }
 
     [Fact]
+    public void SolvingAThingThatTransformsWins()
+    {
+        var logic = Play(FireSeed);
+        logic.Rules[0] = logic.Rules[0] with { HasInteractableTransformation = true, InteractableTransformation = logic.Rules[2].InteractableTransformation };
+        Program.Run("drag Water Campfire");
+        Assert.Equal(1, logic.Score);
+    }
+
+    [Fact]
     public void WrongDropCostsAHeart()
     {
         var logic = Play(FireSeed);

@@ -24,6 +24,7 @@ public class InteractableBehaviour : MonoBehaviour, IDropHandler
             var result = gameLogic.InteractionResolver.Resolve(this, item);
 
             result.ItemTransformation.MatchUnsafe(item.Transform, () => { });
+            IsSolved |= result.State == InteractionResolver.ResultState.Solved;
             result.InteractableTransformation.MatchUnsafe(Transform, () => { });
             result.SpecialAction();
 
