@@ -16,6 +16,11 @@ public class FailTimer : MonoBehaviour
         failed = false;
     }
 
+    public void Stop()
+    {
+        failed = true;
+    }
+
     private void FixedUpdate()
     {
         if (!failed)

@@ -59,6 +59,8 @@ public class GameLogic : MonoBehaviour
 
     private IEnumerator ShowOutroCutscene(Cutscene failCutscene)
     {
+        FailTimer.Stop();
+
         if (failCutscene != null)
         {
             yield return ShowCutscene(failCutscene);
