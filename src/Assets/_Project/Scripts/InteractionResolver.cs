@@ -100,16 +100,13 @@ public class InteractionResolver
 
         if (applicableRules.Any(o => o.IsFailed))
         {
-            var res =
-                new Result(ResultState.Fail, itemTransformation, None, () =>
+            return new Result(ResultState.Fail, itemTransformation, None, () =>
                 {
                     foreach (var method in applicableRules.Select(o => o.SpecialAction))
                     {
                         method.Invoke();
                     }
                 });
-
-            return res;
         }
 
 
