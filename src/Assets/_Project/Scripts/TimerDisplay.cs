@@ -7,7 +7,7 @@ public class TimerDisplay : MonoBehaviour
 
     void Update()
     {
-        var right = FailTimer.AvailableSeconds * (360f / FailTimer.TimeoutSeconds);
-        HandTransform.localRotation = Quaternion.Euler(0, 0, right);
+        var angle = FailTimer.AvailableSeconds * (360f / FailTimer.TimeoutSeconds);
+        HandTransform.localRotation = Quaternion.Euler(0, 0, angle);
     }
 }
