@@ -57,13 +57,13 @@ public class GameLogic : MonoBehaviour
         StartCoroutine(ShowOutroCutscene(failCutscene));
     }
 
-    private IEnumerator ShowOutroCutscene(Cutscene failCutscene)
+    private IEnumerator ShowOutroCutscene(Cutscene outroCutscene)
     {
         FailTimer.Stop();
 
-        if (failCutscene != null)
+        if (outroCutscene != null)
         {
-            yield return ShowCutscene(failCutscene);
+            yield return ShowCutscene(outroCutscene);
         }
 
         if (Health <= 0)
