@@ -34,7 +34,6 @@ public class InteractableBehaviour : MonoBehaviour, IDropHandler
                 },
                 () =>
                 {
-                    IsSolved = true;
                     gameLogic.CheckSolution();
                 },
                 () => { gameLogic.Fail(); }
